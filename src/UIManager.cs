@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+/// <summary>
+/// Lazily created singleton, not a MonoBehaviour; it holds scene Transforms, so it must be reset
+/// when the scene they live in is unloaded.
+/// </summary>
+public class UIManager
+{
+    public enum WindowType
+    {
+        // 窗体
+        Window,
+        // 提示
+        Tip
+    }
+
+    /// 各类窗体的根节点
+    public Transform canvas;
+
+    public Transform window;
+    public Transform tip;
+
+    /// 保存当前被打开的窗体对象
+    private Dictionary<WindowName, WindowBase> openedDic;
+
+    /// 保存所有加载过得窗体对象
+    private Dictionary<WindowName, WindowBase> loadDic;
+
+    // 单例
+    private static UIManager instance;
+
+    /// 私有构造
+    private UIManager()
+    {
+        openedDic = new Dictionary<WindowName, WindowBase>();
+        loadDic = new Dictionary<WindowName, WindowBase>();
+
+        // Requires an object tagged "Canvas" with children named "window" and "tip" in the active
+        // scene at first use, otherwise this throws.
+        canvas = GameObject.FindGameObjectWithTag("Canvas").transform;
+        window = canvas.Find("window");
+        tip = canvas.Find("tip");
+    }
+
+    // 获取单例对象
+    public static UIManager _Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new UIManager();
+            }
+
+            return instance;
+        }
+    }
+
+    /// 打开一个窗口
+    /// <param name="name">窗体名字</param>
+    /// <param name="type">窗体类型</param>
+    /// <param name="callback">完成后执行的回调函数</param>
+    public void OpenWindow(WindowName name, Action callback, WindowType type = WindowType.Window)
+    {
+        // Loads and initializes the window on first request; later calls reuse the cached
+        // instance.
+        WindowBase base1 = GetWindow(name);
+
+        // 根据不同的类型，来选择不同类型的节点来接收UI对象
+        if (type == WindowType.Window)
+        {
+            base1.gameObject.transform.SetParent(window);
+        }
+        else
+        {
+            base1.gameObject.transform.SetParent(tip);
+        }
+
+        // 设置新打开的UI对象，在所有子节点中的位置，让它最后被打开，最后被看到
+        base1.transform.SetSiblingIndex(base1.transform.parent.childCount);
+
+        base1.Open();
+
+        // Indexer assignment, so reopening an already open window overwrites the entry instead of
+        // throwing.
+        openedDic[name] = base1;
+        if (callback != null) callback();
+    }
+
+    /// <summary>
+    /// 关闭一个窗口
+    /// </summary>
+    /// <param name="name">需要被关闭的窗口的名称</param>
+    public void CloseWindow(WindowName name, Action callback)
+    {
+        // Closing a window that is not open does nothing and the callback is not invoked.
+        if (openedDic.ContainsKey(name))
+        {
+            openedDic[name].Close();
+            openedDic.Remove(name);
+            if (callback != null) callback();
+        }
+    }
+
+    public void CloseDestroy(WindowName name)
+    {
+        if (openedDic.ContainsKey(name))
+        {
+            openedDic[name].Close();
+            // The window stays in loadDic, so a later GetWindow returns the destroyed object.
+            GameObject.Destroy(openedDic[name].gameObject);
+            openedDic.Remove(name);
+        }
+    }
+
+    /// 停止游戏/切换场景
+    public void ChangeScene(WindowName name, Action callback)
+    {
+        // Only Destory() is called per window; whether the GameObjects themselves go away depends
+        // on the subclass.
+        foreach (var nameKey in loadDic.Keys)
+        {
+            loadDic[nameKey].Destory();
+        }
+
+        loadDic.Clear();
+        openedDic.Clear();
+
+        OpenWindow(name, callback, WindowType.Window);
+    }
+
+    private WindowBase GetWindow(WindowName name)
+    {
+        WindowBase base1 = default(WindowBase);
+        if (loadDic.TryGetValue(name, out base1))
+        {
+            return base1;
+        }
+        else
+        {
+            // 创建这个窗体实例
+            GameObject prefab = Resources.Load<GameObject>("Prefabs/UI/" + name.ToString());
+            // Prefab path follows the enum member name, e.g. WindowName.EndUI loads
+            // "Prefabs/UI/EndUI".
+            GameObject go = GameObject.Instantiate<GameObject>(prefab, canvas);
+
+            // 设置克隆对象的位置和大小
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localScale = Vector3.one;
+
+            // 获取窗体脚本对象
+            base1 = go.GetComponent<WindowBase>();
+            // Init runs exactly once per loaded window, before it is cached.
+            base1.Init();
+
+            // 保存加载过的窗体
+            loadDic.Add(name, base1);
+
+            return base1;
+        }
+    }
+}
