@@ -2,14 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 /// <summary>
-/// Listeners take zero, one or two arguments. Each event type is tied to whichever signature is
-/// registered first.
-/// </summary>
-public delegate void CallBack();//无参类型
-public delegate void CallBack<T1>(T1 t);//一个参数
-public delegate void CallBack<T1, T2>(T1 t1, T2 t2);//二个参数
-
-/// <summary>
 /// Maps each event type to one combined delegate. Send and listen must use the same generic
 /// arguments.
 /// </summary>

@@ -1,15 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 /// <summary>
-/// 道具类型
-/// </summary>
-public enum ItemType
-{
-    AddSpeed,
-    ReduceSpeed
-}
-
-/// <summary>
 /// Serializable so JsonUtility can read and write it.
 /// </summary>
 [System.Serializable]
