@@ -182,7 +182,7 @@ public class CarCtrl : MonoBehaviour
         // The tag and the sound clip name must match the strings as written.
         if (coll.gameObject.CompareTag("Glod"))
         {
-            GameObject.Destroy(coll.gameObject);
+            coll.gameObject.SetActive(false);
             UserDataProxy._Instance.AddScore(100);
             AudioManager._Instance.PlayAudioEffect("Glod");
         }
@@ -192,7 +192,7 @@ public class CarCtrl : MonoBehaviour
             // The item goes into the run's inventory; the speed effect only happens when it is
             // used later.
             LevelController.Instance.ReceiveItem(ctrl.data);
-            GameObject.Destroy(coll.gameObject);
+            coll.gameObject.SetActive(false);
             AudioManager._Instance.PlayAudioEffect("Glod");
         }
     }

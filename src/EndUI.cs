@@ -56,6 +56,8 @@ public class EndUI : WindowAnimatorBase {
         if (!isShow) {
             return;
         }
+        // A new run gets its own UserData, so the finished run's entry in the ranking stays as it is.
+        UserDataProxy._Instance.CreatePlayer(UserDataProxy._Instance.data.Name);
         EventCenterManager._Instance.SendMessage(EventType.StartGame);
 
         UIManager._Instance.CloseWindow(WindowName.EndUI, null);
@@ -64,5 +66,6 @@ public class EndUI : WindowAnimatorBase {
     }
 
     private void CloseClick() {
+        MainClick();
     }
 }

@@ -51,7 +51,8 @@ public class LevelItemDataProxy {
             this.data.dic[data.type].num += data.num;
         }
         else {
-            this.data.dic[data.type] = data;
+            // The run's own entry, so using items never changes the pickup's data.
+            this.data.dic[data.type] = new ItemData { ID = data.ID, name = data.name, icon = data.icon, type = data.type, multiple = data.multiple, time = data.time, num = data.num };
         }
         DebugNum();
 
