@@ -23,9 +23,9 @@ static class Program
             {
                 Run(line.Trim());
             }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentNullException)
             {
-                Console.WriteLine("bad number in: " + line);
+                Console.WriteLine("cannot read: " + line);
             }
         }
         if (!Engine.QuitRequested)
@@ -84,10 +84,12 @@ static class Program
                 break;
             case "send":
                 GameObject target = Find(arg);
-                if (target == null || !Engine.Components(target).OfType<MonoBehaviour>().ToList().Select(s => Engine.Send(s, words[2])).ToList().Contains(true))
+                bool sent = false;
+                foreach (MonoBehaviour script in target == null ? new List<MonoBehaviour>() : Engine.Components(target).OfType<MonoBehaviour>().ToList())
                 {
-                    Console.WriteLine("no script with " + words.ElementAtOrDefault(2) + " at " + arg);
+                    sent |= Engine.Send(script, words[2]);
                 }
+                if (!sent) Console.WriteLine("no script with " + words[2] + " at " + arg);
                 break;
             case "show":
                 Show(arg);

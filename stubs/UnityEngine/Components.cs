@@ -31,7 +31,6 @@ namespace UnityEngine
     public struct JointMotor2D
     {
         public float motorSpeed;
-        public float maxMotorTorque;
     }
 
     public class WheelJoint2D : Component
@@ -50,7 +49,6 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
         public override string ToString() => "CircleCollider2D(" + (sharedMaterial ? sharedMaterial.name : "no material") + Trigger + ")";
     }
 

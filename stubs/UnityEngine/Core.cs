@@ -52,8 +52,6 @@ namespace UnityEngine
         internal bool isAsset;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>A GameObject with a RectTransform among its types gets it in place of the Transform.</summary>
         public GameObject(string name, params Type[] components)
         {
@@ -152,10 +150,7 @@ namespace UnityEngine
         public Transform transform => go.transform;
         /// <summary>A component's name is its GameObject's.</summary>
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public bool CompareTag(string tag) => go.CompareTag(tag);
     }
 
     public class Behaviour : Component { }

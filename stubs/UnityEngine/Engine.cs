@@ -140,20 +140,11 @@ namespace UnityEngine
             if (obj) toDestroy.Add(obj);
         }
 
-        /// <summary>Destroys a GameObject with its tree (OnDestroy of each script that woke), or a component.</summary>
+        /// <summary>Destroys a GameObject with its tree, calling OnDestroy of each script that woke.</summary>
         internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
-            GameObject go = obj as GameObject;
-            if (go == null)
-            {
-                Component c = (Component)obj;
-                if (c is MonoBehaviour mb && mb.awoken) Send(mb, "OnDestroy");
-                c.destroyed = true;
-                c.go.components.Remove(c);
-                scripts.Remove(c as MonoBehaviour);
-                return;
-            }
+            GameObject go = (GameObject)obj;
             List<GameObject> tree = Tree(go, false).ToList();
             foreach (GameObject g in tree)
             {
@@ -178,10 +169,10 @@ namespace UnityEngine
 
         internal static void Quit() => QuitRequested = true;
 
-        /// <summary>Copies the tree of a GameObject (or of a component's GameObject), then wakes the copy.</summary>
+        /// <summary>Copies the tree of a GameObject, then wakes the copy.</summary>
         internal static T Instantiate<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            GameObject source = (GameObject)(Object)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, map);
             foreach (var pair in map.ToList())
