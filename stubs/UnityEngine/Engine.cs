@@ -180,9 +180,8 @@ namespace UnityEngine
                 if (pair.Key is Component from) Serialization.CopyFields(from, (Component)pair.Value, map);
             }
             copy.name = source.name + "(Clone)";
-            copy.isAsset = BuildingAssets;
             if (parent != null) copy.transform.SetParent(parent, false);
-            else if (!copy.isAsset) roots.Add(copy);
+            else roots.Add(copy);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             if (copy.InScene && copy.activeInHierarchy) AwakeTree(copy);
