@@ -94,13 +94,13 @@ public class CarCtrl : MonoBehaviour
         {//加速
             rigi.gravityScale = 2f;
             rigi.centerOfMass = new Vector2(0.5f, 0.2f);
+            // This looping sound is stopped by name when the car returns to normal, in OnDestroy
+            // and in EndGame; a speed-up that is already on keeps its one sound.
+            if (state != CarState.SpeedUp) AudioManager._Instance.PlayAudioEffect("CarBig",true);
             state = CarState.SpeedUp;
             stateTimeCount = 0;
             maxStateTime = time;
             speedMultiple = multiple;
-            // This looping sound is stopped by name when the car returns to normal, in OnDestroy
-            // and in EndGame.
-            AudioManager._Instance.PlayAudioEffect("CarBig",true);
         }
         else if (multiple < 1f)
         {//减速

@@ -29,7 +29,7 @@ public class ObjCtrl : MonoBehaviour
     private void CreateColloder()
     {
         PolygonCollider2D collider = gameObject.AddComponent<PolygonCollider2D>();
-        collider.pathCount = vertexs.Length;
+        collider.pathCount = 1;
         Vector2[] 碰撞体的顶点 = new Vector2[vertexs.Length];
         int i = 0;
         // First the even vertices (one side) are walked forward, then the odd ones (other side)

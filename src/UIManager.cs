@@ -110,9 +110,10 @@ public class UIManager
         if (openedDic.ContainsKey(name))
         {
             openedDic[name].Close();
-            // The window stays in loadDic, so a later GetWindow returns the destroyed object.
+            // The window leaves loadDic too, so a later GetWindow loads it anew.
             GameObject.Destroy(openedDic[name].gameObject);
             openedDic.Remove(name);
+            loadDic.Remove(name);
         }
     }
 

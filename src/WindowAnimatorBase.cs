@@ -21,6 +21,8 @@ public class WindowAnimatorBase : WindowBase
 
     public override void Open()
     {
+        // A hide still pending from a Close would deactivate the reopened window.
+        CancelInvoke("SetActiveFalse");
         gameObject.SetActive(true);
         anim.Play(showName);
         group.interactable = true;

@@ -161,6 +161,8 @@ namespace UnityEngine
 
         /// <summary>Calls the method of that name after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
+        /// <summary>Drops this script's pending Invokes of that method.</summary>
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
     }
 
     public class Transform : Component

@@ -135,6 +135,9 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour target, string method, float delay) =>
             invokes.Add((target, method, Time.time + delay));
 
+        internal static void CancelInvoke(MonoBehaviour target, string method) =>
+            invokes.RemoveAll(i => i.target == target && i.method == method);
+
         internal static void DestroyLater(Object obj)
         {
             if (obj) toDestroy.Add(obj);

@@ -68,6 +68,7 @@ public class JobTests
         string back = p.Run("click RankingUI/closeButton", "wait 0.6", "show");
         Assert.DoesNotContain("RankingUI", back);
         Assert.Contains("Animator(ShowButton); StartUI", back);
+        Assert.Contains("RankingUI(Clone)", p.Run("click rankButton", "click RankingUI/closeButton", "click rankButton", "wait 0.6", "show"));
     }
 
     [Fact]
@@ -268,6 +269,7 @@ public class JobTests
         float normal = Motor(p.Run("show Car"));
         Assert.InRange(Motor(p.Run("key Space", "show Car")) / normal, 2.95f, 3.1f);
         Assert.InRange(Motor(p.Run("key A", "show Car")) / normal, 0.49f, 0.53f);
+        Assert.DoesNotContain("CarBig, volume 1, loop, playing", p.Run("key Space", "key Space", "key A", "show AudioManager"));
     }
 
     [Fact]
