@@ -10,7 +10,7 @@ public class HealthGameUI : WindowBase {
     float countTime = 0;
     bool isStart = true;
     float maxTime = 0.05f;
-    public void rowtext() {
+    public void RandomTip() {
         // The int overload excludes its upper bound, so the index is 0 or 1.
         int index = Random.Range(0, 2);
         Debug.Log("获得随机提示语" + index);
@@ -40,7 +40,7 @@ public class HealthGameUI : WindowBase {
 
     // Use this for initialization
     void Start() {
-        rowtext();
+        RandomTip();
     }
 
     // Update is called once per frame

@@ -23,7 +23,7 @@ public class LevelController
     /// 使用道具
     /// </summary>
     /// <param name="type"></param>
-    public void UserItem(ItemType type)
+    public void UseItem(ItemType type)
     {
         // An item is consumed only when stock is above 0. Its multiple and time go to the car
         // through SetSpeed.

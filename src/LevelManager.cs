@@ -49,11 +49,11 @@ public class LevelManager : MonoBehaviour
             // Keys 1 and 2 use the slow-down and speed-up items.
             if (Input.GetKeyDown(KeyCode.Alpha1))
             {
-                LevelController.Instance.UserItem(ItemType.ReduceSpeed);
+                LevelController.Instance.UseItem(ItemType.ReduceSpeed);
             }
             else if (Input.GetKeyDown(KeyCode.Alpha2))
             {
-                LevelController.Instance.UserItem(ItemType.AddSpeed);
+                LevelController.Instance.UseItem(ItemType.AddSpeed);
             }
             currentPosition = carObj.transform.position;
             if (carObj.transform.position.y <= -6)

@@ -30,21 +30,21 @@ public class ObjCtrl : MonoBehaviour
     {
         PolygonCollider2D collider = gameObject.AddComponent<PolygonCollider2D>();
         collider.pathCount = 1;
-        Vector2[] 碰撞体的顶点 = new Vector2[vertexs.Length];
+        Vector2[] colliderPoints = new Vector2[vertexs.Length];
         int i = 0;
         // First the even vertices (one side) are walked forward, then the odd ones (other side)
         // backward, to close the outline. Three points give 0,2,4,5,3,1.
         for (int j = 0; j < vertexs.Length; j += 2)
         {
-            碰撞体的顶点[i] = vertexs[j];
+            colliderPoints[i] = vertexs[j];
             i++;
         }
         for (int j = vertexs.Length - 1; j >= 0; j -= 2)
         {
-            碰撞体的顶点[i] = vertexs[j];
+            colliderPoints[i] = vertexs[j];
             i++;
         }
-        collider.points = 碰撞体的顶点;
+        collider.points = colliderPoints;
     }
     /// <summary>
     /// 创建

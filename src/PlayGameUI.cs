@@ -108,11 +108,11 @@ public class PlayGameUI : WindowBase {
 
     private void AddSpeedClick() {
 
-        // UserItem is on LevelController; no check is done here.
-        LevelController.Instance.UserItem(ItemType.AddSpeed);
+        // UseItem is on LevelController; no check is done here.
+        LevelController.Instance.UseItem(ItemType.AddSpeed);
     }
 
     private void RSpeedClick() {
-        LevelController.Instance.UserItem(ItemType.ReduceSpeed);
+        LevelController.Instance.UseItem(ItemType.ReduceSpeed);
     }
 }

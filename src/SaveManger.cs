@@ -21,14 +21,12 @@ public class SaveManger
         }
     }
 
-    private string StreamingAsstes
+    private string PersistentDataPath
     {
         get
         {
             // The ranking file lives under persistentDataPath, which can be written at run time.
-            string path = Application.persistentDataPath;
-
-            return path;
+            return Application.persistentDataPath;
         }
 
 
@@ -36,7 +34,7 @@ public class SaveManger
 
     public void InitData()
     {
-        string path = StreamingAsstes + "/Rank.txt";
+        string path = PersistentDataPath + "/Rank.txt";
         string json = FileTools.ReadJson(path);
         // Empty text becomes "{}" so JsonUtility yields a RankingData with default fields.
         if (json.Equals(string.Empty))
@@ -52,7 +50,7 @@ public class SaveManger
     /// </summary>
     public void SaveData()
     {
-        string path = StreamingAsstes + "/Rank.txt";
+        string path = PersistentDataPath + "/Rank.txt";
         // This runs only from GameManager.OnDestroy, so scores are written when the manager is
         // destroyed.
         string json = JsonUtility.ToJson(RankingDataProxy._Instance.data);

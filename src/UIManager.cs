@@ -67,26 +67,26 @@ public class UIManager
     {
         // Loads and initializes the window on first request; later calls reuse the cached
         // instance.
-        WindowBase base1 = GetWindow(name);
+        WindowBase windowBase = GetWindow(name);
 
         // 根据不同的类型，来选择不同类型的节点来接收UI对象
         if (type == WindowType.Window)
         {
-            base1.gameObject.transform.SetParent(window);
+            windowBase.gameObject.transform.SetParent(window);
         }
         else
         {
-            base1.gameObject.transform.SetParent(tip);
+            windowBase.gameObject.transform.SetParent(tip);
         }
 
         // 设置新打开的UI对象，在所有子节点中的位置，让它最后被打开，最后被看到
-        base1.transform.SetSiblingIndex(base1.transform.parent.childCount);
+        windowBase.transform.SetSiblingIndex(windowBase.transform.parent.childCount);
 
-        base1.Open();
+        windowBase.Open();
 
         // Indexer assignment, so reopening an already open window overwrites the entry instead of
         // throwing.
-        openedDic[name] = base1;
+        openedDic[name] = windowBase;
         if (callback != null) callback();
     }
 
@@ -135,10 +135,10 @@ public class UIManager
 
     private WindowBase GetWindow(WindowName name)
     {
-        WindowBase base1 = default(WindowBase);
-        if (loadDic.TryGetValue(name, out base1))
+        WindowBase windowBase;
+        if (loadDic.TryGetValue(name, out windowBase))
         {
-            return base1;
+            return windowBase;
         }
         else
         {
@@ -153,14 +153,14 @@ public class UIManager
             go.transform.localScale = Vector3.one;
 
             // 获取窗体脚本对象
-            base1 = go.GetComponent<WindowBase>();
+            windowBase = go.GetComponent<WindowBase>();
             // Init runs exactly once per loaded window, before it is cached.
-            base1.Init();
+            windowBase.Init();
 
             // 保存加载过的窗体
-            loadDic.Add(name, base1);
+            loadDic.Add(name, windowBase);
 
-            return base1;
+            return windowBase;
         }
     }
 }

@@ -92,11 +92,11 @@ public class RuleTests
         LevelController.Instance.ReceiveItem(pickup);
         LevelController.Instance.ReceiveItem(pickup);
         Assert.Equal(2, items.GetItemNum(ItemType.AddSpeed));
-        LevelController.Instance.UserItem(ItemType.AddSpeed);
+        LevelController.Instance.UseItem(ItemType.AddSpeed);
         Assert.Equal(new[] { 2f, 5f }, sent);
         Assert.Equal((1, 1), (items.GetItemNum(ItemType.AddSpeed), pickup.num));
         sent = null;
-        LevelController.Instance.UserItem(ItemType.ReduceSpeed);
+        LevelController.Instance.UseItem(ItemType.ReduceSpeed);
         Assert.Null(sent);
         EventCenterManager._Instance.RemoveListener(EventType.SetSpeed, setSpeed);
     }
