@@ -56,7 +56,7 @@ public class CameraCtrl : MonoBehaviour
                 ztarget = -maxDistance;
             }
 
-            xtarget = (car.transform.position.x + xOffset);
+            xtarget = car.transform.position.x + xOffset;
             // The view never scrolls left of xMinValue.
             xtarget = xtarget < xMinValue ? xMinValue : xtarget;
 
@@ -67,7 +67,7 @@ public class CameraCtrl : MonoBehaviour
             // units right of the left edge. For example, a half width of 8 gives 5. It takes
             // effect on the next frame.
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, -this.transform.position.z));
-            xOffset = -((pos.x - this.transform.position.x)) - 3f;
+            xOffset = -(pos.x - this.transform.position.x) - 3f;
 
         }
 

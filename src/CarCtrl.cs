@@ -150,7 +150,6 @@ public class CarCtrl : MonoBehaviour
         {
             // For example, a currentSpeed of 40 with multiple 2 gives 80.
             moveSpeed = currentSpeed * speedMultiple;
-            moveSpeed = currentSpeed * speedMultiple;
             stateTimeCount += Time.deltaTime;
             // When time runs out, SetSpeed(1, 0) returns the car to Normal. This frame still uses
             // the scaled speed.

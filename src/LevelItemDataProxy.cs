@@ -87,9 +87,8 @@ public class LevelItemDataProxy {
     /// <param name="type">对象类型</param>
     /// <returns>对象的数据</returns>
     public ItemData GetItem(ItemType type) {
-        ItemData value = null;
-        if (data.dic.TryGetValue(type, out value)) {
-        }
+        ItemData value;
+        data.dic.TryGetValue(type, out value);
         return value;
     }
 

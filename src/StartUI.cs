@@ -52,7 +52,7 @@ public class StartUI : WindowBase {
     public override void Open() {
         base.Open();
          // Volume above 0.5 counts as sound on; the button sets only 0 or 1.
-         isOpenAudio = AudioManager._Instance._Volume > 0.5f ? true : false;
+         isOpenAudio = AudioManager._Instance._Volume > 0.5f;
         SetSprite();
         AudioManager._Instance.PlayBGM("MainBGM");
         car.transform.localPosition = initCarPosition;

@@ -27,7 +27,7 @@ public class StopUI : WindowAnimatorBase {
     public override void Open() {
         base.Open();
         // Read on every open so it matches changes made in the main menu.
-        isOpenAudio = AudioManager._Instance._Volume > 0.5f ? true : false;
+        isOpenAudio = AudioManager._Instance._Volume > 0.5f;
         SetSprite();
     }
 
